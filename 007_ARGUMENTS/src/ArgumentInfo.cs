@@ -106,7 +106,7 @@ namespace ARGUMENTS
             {
                 string message;
                 message = "Problem occurs with parameters\n" + e.Message;
-                ToolString.EvLogPut(EventLogEntryType.Error, message, "PELTATIA Connector", "Application");
+                ToolString.EvLogPut((int)EventLogEntryType.Error, message, "PELTATIA Connector", "Application");
             }
             finally
             {
@@ -195,7 +195,7 @@ namespace ARGUMENTS
             {
                 string messageerr;
                 messageerr = "Problem occurs with file : " + file + "\n" + e.Message;
-                ToolString.EvLogPut(EventLogEntryType.Error, messageerr, "PELTATIA Connector", "Application");
+                ToolString.EvLogPut((int)EventLogEntryType.Error, messageerr, "PELTATIA Connector", "Application");
             }
             finally
             {
@@ -283,7 +283,7 @@ namespace ARGUMENTS
             {
                 string message;
                 message = "Problem occurs with file : " + file + "\n" + e.Message;
-                ToolString.EvLogPut(EventLogEntryType.Error, message, "PELTATIA Connector", "Application");
+                ToolString.EvLogPut((int)EventLogEntryType.Error, message, "PELTATIA Connector", "Application");
                 // A read error overrides any placeholders already seen.
                 validity = false;
             }
