@@ -30,11 +30,16 @@ namespace Tests
 			return d;
 		}
 
-		public static int Parser(string args, string box = null)
+		/// <summary>
+		/// Exit code of one run; box is the title of a box to answer, eventLog the folder that
+		/// stands for the event log.
+		/// </summary>
+		public static int Parser(string args, string box = null, string eventLog = null)
 		{
 			var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "parser.exe") + "\" " + args);
 			psi.UseShellExecute = false;
 			psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+			if (eventLog != null) psi.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + eventLog;
 			using (Process p = Process.Start(psi))
 			{
 				if (box != null) Assert.True(Answer(box), "no box " + box);
