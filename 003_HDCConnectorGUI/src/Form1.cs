@@ -4,15 +4,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using SteepValley.Windows.Forms;
 using SteepValley.Windows.Forms.ThemedControls;
-using SteepValley.Windows.Forms.ThemedForms;
 using System.IO;
 using Microsoft.Win32;
 using System.Globalization;
 using WiCL_STAR_Licence;
-using HLibrary;
-using HLibraryLicence;
-using HDCLanguage;
-using HDCLanguageLicence;
 using HDCConnectorGUILangage;
 
 namespace HDCConnectorGUI

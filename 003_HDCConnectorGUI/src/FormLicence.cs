@@ -3,8 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using WiCL_STAR_Licence;
-using HLibrary;
-using HLibraryLicence;
 using Microsoft.Win32;
 using LorbeRia;
 using LorbeRiaLicence;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using TipOfTheDay;
 using Microsoft.Win32;
-using HDCLanguage;
 
 namespace HDCConnectorGUI
 {

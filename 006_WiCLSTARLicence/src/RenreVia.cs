@@ -1,7 +1,4 @@
 using System.Windows.Forms;
-using PELTATIACommonControls;
-using PELTATIACryto;
-using PELTATIAGetLicenceFromLanguageID;
 
 namespace WiCL_STAR_Licence
 {

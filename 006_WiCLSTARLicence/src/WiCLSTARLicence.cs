@@ -177,14 +177,14 @@ namespace WiCL_STAR_Licence
 		}
 		private void modeLecture()
 		{
-			textBoxCategorie.BackColor = System.Windows.Forms.SystemColors.Control;
-			textBoxModule.BackColor = System.Windows.Forms.SystemColors.Control;
-			textBoxVersion.BackColor = System.Windows.Forms.SystemColors.Control;
-			textBoxName.BackColor = System.Windows.Forms.SystemColors.Control;
-			textBoxEMail.BackColor = System.Windows.Forms.SystemColors.Control;
-			textBoxMachine.BackColor = System.Windows.Forms.SystemColors.Control;
-			textBoxClef1.BackColor = System.Windows.Forms.SystemColors.Control;
-			textBoxClef2.BackColor = System.Windows.Forms.SystemColors.Control;
+			textBoxCategorie.BackColor = System.Drawing.SystemColors.Control;
+			textBoxModule.BackColor = System.Drawing.SystemColors.Control;
+			textBoxVersion.BackColor = System.Drawing.SystemColors.Control;
+			textBoxName.BackColor = System.Drawing.SystemColors.Control;
+			textBoxEMail.BackColor = System.Drawing.SystemColors.Control;
+			textBoxMachine.BackColor = System.Drawing.SystemColors.Control;
+			textBoxClef1.BackColor = System.Drawing.SystemColors.Control;
+			textBoxClef2.BackColor = System.Drawing.SystemColors.Control;
 			textBoxCategorie.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			textBoxModule.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			textBoxVersion.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
