@@ -89,7 +89,7 @@ namespace SteepValley.Windows.Forms.ThemedControls
 				using (Brush b = new LinearGradientBrush(top, ThemeFormat.LeftHeaderColor, ThemeFormat.RightHeaderColor, LinearGradientMode.Horizontal))
 					e.Graphics.FillRectangle(b, top);
 				TextRenderer.DrawText(e.Graphics, headerText, ThemeFormat.HeaderTextFont, top, ThemeFormat.HeaderTextColor,
-					TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+					TextFormatFlags.Left | TextFormatFlags.WordBreak);
 			}
 		}
 	}

@@ -54,7 +54,7 @@ namespace Tests
 		/// </summary>
 		public static bool Answer(string title, string key = "Return")
 		{
-			using (Process p = Process.Start("sh", "-c \"timeout 30 xdotool search --sync --onlyvisible --name '" + title + "' >/dev/null && sleep 0.5 && xdotool key " + key + "\""))
+			using (Process p = Process.Start("sh", "-c \"w=$(timeout 30 xdotool search --sync --onlyvisible --name '" + title + "' | head -1) && sleep 0.5 && xdotool windowfocus $w key " + key + " && sleep 0.5\""))
 			{
 				p.WaitForExit();
 				return p.ExitCode == 0;

@@ -168,7 +168,7 @@ namespace LANGUAGE_PARSER
 			{
 				position=ToolString.position_parenthese_fermante(stringcondition.Substring(3));
 				chaine=stringcondition.Substring(3,position);
-				// position_connecteur splits the two operands of Or/And at the comma between them.
+				// position_connecteur splits the two operands of Or/And at the "&" between them.
 				position=ToolString.position_connecteur(chaine);
 				chaine1=chaine.Substring(0,position);
 				chaine2=chaine.Substring(position+1);
