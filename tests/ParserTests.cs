@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Xml;
 using Xunit;
 
 namespace Tests
@@ -35,15 +36,16 @@ namespace Tests
 		public void Run_CutsTheFieldsIntoOneXmlFile()
 		{
 			string d = Config("If(True)Then" + Rule);
-			Assert.Equal(0, Tools.Parser(Args(d) + " -date 12/05/2024 -fdout AAAA/MM/JJ"));
-			string xml = File.ReadAllText(Directory.GetFiles(d + "/xml").Single());
-			Assert.StartsWith("<?xml", xml);
-			Assert.Contains("<name>\"from me srv1\"</name>", xml);
-			Assert.Contains("<num>42</num>", xml);
-			Assert.Contains("<title>\"srv1\"</title>", xml);
-			Assert.Contains("<day>\"2024/05/12\"</day>", xml);
+			Assert.Equal(0, Tools.Parser(Args(d).Replace("srv1", "srvé") + " -date 12/05/2024 -fdout AAAA/MM/JJ"));
+			var xml = new XmlDocument();
+			xml.Load(Directory.GetFiles(d + "/xml").Single());
+			string Text(string name) => xml.SelectSingleNode("/event/" + name).InnerText;
+			Assert.Equal("\"from me srvé\"", Text("name"));
+			Assert.Equal("42", Text("num"));
+			Assert.Equal("\"srvé\"", Text("title"));
+			Assert.Equal("\"2024/05/12\"", Text("day"));
 			string body = Directory.GetFiles(d + "/files").Single();
-			Assert.Contains("<body>\"" + Path.GetFileName(body) + "\"</body>", xml);
+			Assert.Equal("\"" + Path.GetFileName(body) + "\"", Text("body"));
 			Assert.Equal("DISK full", File.ReadAllText(body));
 		}
 
@@ -126,7 +128,7 @@ namespace Tests
 		{
 			string d = Config("");
 			File.Delete(d + "/filter.ini");
-			Assert.Equal(2, Tools.Parser(Args(d), ".*"));
+			Assert.Equal(2, Tools.Parser(Args(d), "^OK$"));
 		}
 
 		[Fact]
@@ -141,7 +143,7 @@ namespace Tests
 		public void Run_MatchingRuleWithoutTableShowsBoxAndExits1()
 		{
 			string d = Config("If(True)Then Action(\"{D}/action.ini\")");
-			Assert.Equal(1, Tools.Parser(Args(d), ".*"));
+			Assert.Equal(1, Tools.Parser(Args(d), "^OK$"));
 			Assert.Equal("", Log(d, "trace.log"));
 		}
 	}

@@ -153,7 +153,7 @@ namespace TOOL_STRING
 
       try
       {
-        tw = File.CreateText(chemin);
+        tw = new StreamWriter(chemin, false, Encoding.GetEncoding("ISO-8859-1"));
         tw.Write(str);
       }
       catch (Exception e)
