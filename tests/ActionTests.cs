@@ -36,17 +36,17 @@ namespace Tests
 			{
 				c.Open();
 				new OdbcCommand("CREATE TABLE " + table + "(name text, num int, body text)", c).ExecuteNonQuery();
-				string tab = "Table=" + table + "\nCommand=INSERT INTO\nFolder={D}/files\nExtension=.txt\nField-string[50]=name,from %From%\nField-int[10]=num\nField-file[100]=body\n";
-				string sql = "SERVER=localhost\r\nUSER=hdc\r\nPASSWORD=hdc\r\nDATABASE=hdc\r\nSHAREFOLDER={D}/share\r\n";
-				string d = Run("SQL-Action={D}/sql.ini\n", "sql.ini", sql, "share/", "", "table.ini", tab);
-				d = Run("SQL-Action={D}/sql.ini\n", "sql.ini", sql, "share/", "", "table.ini", tab.Replace("INSERT INTO", "UPDATE name"), "msg.txt", "code=7; body:fan");
+				string tab = "Table=" + table + "\nCommand=INSERT INTO\nFolder={D}/files\nExtension=.txt\nField-string[50]=name,from %From%\nField-int[10]=num\nField-file[100]=body\nField-int[10]=none\n";
+				string sql = "SERVER=localhost\r\nUSER=hdc\r\nPASSWORD=hdc\r\nDATABASE=hdc\r\nSHAREFOLDER={D}/sh=are\r\n";
+				string d = Run("SQL-Action={D}/sql.ini\n", "sql.ini", sql, "sh=are/", "", "table.ini", tab);
+				d = Run("SQL-Action={D}/sql.ini\n", "sql.ini", sql, "sh=are/", "", "table.ini", tab.Replace("INSERT INTO", "UPDATE name AND ~num"), "msg.txt", "code=7; body:fan");
 				var rows = new List<string>();
 				using (var r = new OdbcCommand("SELECT name, num, body FROM " + table, c).ExecuteReader())
 					while (r.Read()) rows.Add(r.GetString(0) + "|" + r.GetInt32(1) + "|" + r.GetString(2));
 				new OdbcCommand("DROP TABLE " + table, c).ExecuteNonQuery();
 				string body = Path.GetFileName(Directory.GetFiles(d + "/files").Single());
 				Assert.Equal(new[] { "from me srv1|7|" + body }, rows);
-				Assert.Equal("fan", File.ReadAllText(d + "/share/" + body));
+				Assert.Equal("fan", File.ReadAllText(d + "/sh=are/" + body));
 			}
 		}
 

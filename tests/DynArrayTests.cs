@@ -20,6 +20,9 @@ namespace Tests
 			Assert.Equal(9, a.LENGTH);
 			a.Replace(0, "y");
 			Assert.Equal("y", a.getObject(0));
+			var empty = new DynArray(0, 0.75, 10);
+			empty.Add("z");
+			Assert.Equal("z", empty.getObject(0));
 		}
 	}
 }

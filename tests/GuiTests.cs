@@ -174,9 +174,15 @@ namespace Tests
 		[Fact]
 		public void FolderChoice_MissingFolderAndFilesAreCreatedOnYes()
 		{
+			var f = new Form1();
+			Field<SteepValley.Windows.Forms.XPTextBox>(f, "xpTextBox1").Text = "";
+			Task<bool> refused = Task.Run(() => Tools.Answer("^The directory doesn.*$") && Tools.Answer("^HDC Connector GUI$"));
+			Call(f, "button1_Click", null, EventArgs.Empty);
+			Assert.True(refused.Wait(60000) && refused.Result);
+			Assert.DoesNotContain(Application.OpenForms.OfType<ParserForm>(), x => x.Visible);
 			string d = Path.Combine(Path.GetTempPath(), "hdc" + Guid.NewGuid().ToString("N"));
 			Task<bool> answers = Task.Run(() => Enumerable.Range(0, 5).All(i => Tools.Answer("^(HDC Connector GUI|The directory doesn.*)$")));
-			Choose(d, new Form1());
+			Choose(d, f);
 			Assert.True(answers.Wait(60000) && answers.Result);
 			Assert.Equal(new[] { "", "", "" }, new[] { "validity.ini", "replace.ini", "filter.ini" }.Select(n => File.ReadAllText(Path.Combine(d, n))));
 			Assert.False(File.Exists(Path.Combine(d, "filterevent.ini")));

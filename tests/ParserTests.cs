@@ -36,13 +36,13 @@ namespace Tests
 		public void Run_CutsTheFieldsIntoOneXmlFile()
 		{
 			string d = Config("If(True)Then" + Rule);
-			Assert.Equal(0, Tools.Parser(Args(d).Replace("srv1", "srvé") + " -date 12/05/2024 -fdout AAAA/MM/JJ"));
+			Assert.Equal(0, Tools.Parser(Args(d).Replace("srv1", "srvé & <b>") + " -date 12/05/2024 -fdout AAAA/MM/JJ"));
 			var xml = new XmlDocument();
 			xml.Load(Directory.GetFiles(d + "/xml").Single());
 			string Text(string name) => xml.SelectSingleNode("/event/" + name).InnerText;
-			Assert.Equal("\"from me srvé\"", Text("name"));
+			Assert.Equal("\"from me srvé & <b>\"", Text("name"));
 			Assert.Equal("42", Text("num"));
-			Assert.Equal("\"srvé\"", Text("title"));
+			Assert.Equal("\"srvé & <b>\"", Text("title"));
 			Assert.Equal("\"2024/05/12\"", Text("day"));
 			string body = Directory.GetFiles(d + "/files").Single();
 			Assert.Equal("\"" + Path.GetFileName(body) + "\"", Text("body"));
@@ -53,9 +53,10 @@ namespace Tests
 		public void Run_AppendsFieldsToTraceLogAndEntryToLog()
 		{
 			string d = Config("If(True)Then" + Rule, "entry.log", "old\n", "trace.log", "old\n");
-			Assert.Equal(0, Tools.Parser(Args(d) + " -log " + d + "/entry.log"));
+			Assert.Equal(0, Tools.Parser(Args(d) + " -log " + d + "/entry.log -date 12/05/24 -fdin JJ/MM/AA"));
 			Assert.StartsWith("old\n", Log(d, "trace.log"));
 			Assert.Contains("name='from me srv1'\nnum=42\n", Log(d, "trace.log"));
+			Assert.Contains("\nday='12/05/2024'\n", Log(d, "trace.log"));
 			Assert.Contains("Subject : alarm [srv1]\n", Log(d, "entry.log"));
 		}
 
@@ -74,11 +75,12 @@ namespace Tests
 		{
 			string d = Config("If(Not(Contains(%Message%,\"disk\")))Then Open(\"{D}/m.ini\") Table(\"{D}/m.tab\") Action(\"{D}/action.ini\")",
 				"filterevent.ini", "If(True)Then Event(\"{D}/events.ini\")\n",
-				"events.ini", "Event(%Message%)\n{\nParsevents(%Message%,1) Begin(\"ERR:\") & End(\";\")\n}\n",
-				"m.ini", "Field(m)\n{\nParse(%Message%)\n}\n", "m.tab", "Field-string[]=m\n", "msg.txt", "ERR:fan; ERR:disk; ERR:power;");
+				"events.ini", "Event(%Message%)\n{\nParsevents(%Message%,1) Begin(\"ERR:\") & End(\";\")\nParse(%String%) Begin()\n"
+					+ "Parse(%String%) Begin(\"-A\")\nParse(%String%) Begin(\"-B\")\n}\n",
+				"m.ini", "Field(m)\n{\nParse(%Message%) Begin() & End()\n}\n", "m.tab", "Field-string[]=m\n", "msg.txt", "ERR:fan; ERR:disk; ERR:power;");
 			Assert.Equal(0, Tools.Parser(Args(d)));
-			Assert.Contains("\nm='fan'\n", Log(d, "trace.log"));
-			Assert.Contains("\nm='power'\n", Log(d, "trace.log"));
+			Assert.Contains("\nm='fan-A-B'\n", Log(d, "trace.log"));
+			Assert.Contains("\nm='power-A-B'\n", Log(d, "trace.log"));
 			Assert.DoesNotContain("disk", Log(d, "trace.log"));
 		}
 
@@ -86,8 +88,9 @@ namespace Tests
 		public void Filter_ConditionsChooseTheRules()
 		{
 			string[] conditions = { "BeginsWith(%Subject%,\"alarm\")", "EndsWith(%Subject%,\"]\")", "And(Contains(%Subject%,\"srv1\")&Not(Contains(%Subject%,\"srv2\")))",
-				"Or(BeginsWith(%Subject%,\"x\")&EndsWith(%Subject%,\"]\"))", "Not(Contains(%Subject%,\"alarm\"))", "And(True&False)" };
-			Assert.Equal("111100", RunRules(conditions));
+				"Or(BeginsWith(%Subject%,\"x\")&EndsWith(%Subject%,\"]\"))", "Not(Contains(%Subject%,\"alarm\"))", "And(True&False)",
+				"Contains(%Subject%,\"x,y\")", "Not(Contains(%Subject%,\"%\"))", "Contains(%Subject%,\"\\\"\")" };
+			Assert.Equal("111100010", RunRules(conditions));
 		}
 
 		[Fact]
@@ -95,15 +98,18 @@ namespace Tests
 		{
 			var open = new TcpListener(IPAddress.Loopback, 0);
 			var closed = new TcpListener(IPAddress.Loopback, 0);
+			var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+			var udpClosed = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
 			open.Start(); closed.Start();
-			int closedPort = ((IPEndPoint)closed.LocalEndpoint).Port;
-			closed.Stop();
+			int closedPort = ((IPEndPoint)closed.LocalEndpoint).Port, udpClosedPort = ((IPEndPoint)udpClosed.Client.LocalEndPoint).Port;
+			closed.Stop(); udpClosed.Close();
 			try
 			{
-				Assert.Equal("1010", RunRules(new[] { "Tcp(\"127.0.0.1\"," + ((IPEndPoint)open.LocalEndpoint).Port + ")", "Tcp(\"127.0.0.1\"," + closedPort + ")",
-					"Ping(\"localhost\")", "Ping(\"no-such-host.invalid\")" }));
+				Assert.Equal("101010", RunRules(new[] { "Tcp(\"127.0.0.1\"," + ((IPEndPoint)open.LocalEndpoint).Port + ")", "Tcp(\"127.0.0.1\"," + closedPort + ")",
+					"Ping(\"localhost\")", "Ping(\"no-such-host.invalid\")",
+					"Udp(\"127.0.0.1\"," + ((IPEndPoint)udp.Client.LocalEndPoint).Port + ")", "Udp(\"127.0.0.1\"," + udpClosedPort + ")" }));
 			}
-			finally { open.Stop(); }
+			finally { open.Stop(); udp.Close(); }
 		}
 
 		/// <summary>

@@ -116,6 +116,8 @@ namespace DynamicArray
 		/// <returns></returns>
 		public double getPourcentage()
 		{
+			// An array with no slot is full.
+			if (Length == 0) return 1;
 			return (((double)curIndex) + 1) / ((double)Length);
 		}
 		/// <summary>

@@ -109,6 +109,7 @@ namespace HDCConnectorGUI
                 kt.SetValue("tipOfTheDayNumero", "0");
                 tip = true;
             }
+            kt.Close();
 
             if (tip)
             {
@@ -420,8 +421,8 @@ namespace HDCConnectorGUI
         {
             string reps = xpTextBox1.Text;
             // Drops one trailing separator, so "C:\ini\" becomes "C:\ini", which is also the form
-            // stored in the registry.
-            if (reps.EndsWith("\\"))
+            // stored in the registry; a drive root such as "C:\" keeps it.
+            if (reps.EndsWith("\\") && !reps.EndsWith(":\\"))
                 reps = reps.Substring(0, reps.Length - 1);
             if (Directory.Exists(reps))
             {
@@ -429,6 +430,7 @@ namespace HDCConnectorGUI
                 // the next start.
                 RegistryKey RK = Registry.LocalMachine.CreateSubKey("Software\\dranodor\\hdc\\connector");
                 RK.SetValue("directory", reps);
+                RK.Close();
                 parserForm = new ParserForm(reps, this,lg,lgLicence);
                 // The form is hidden and not closed, because Application.Run ends the program when
                 // this main form closes.
@@ -443,11 +445,21 @@ namespace HDCConnectorGUI
                 dr = System.Windows.Forms.MessageBox.Show(this, reps  + lang.getString(62060), lang.getString(62061), MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                 if (dr == DialogResult.Yes)
                 {
-                    Directory.CreateDirectory(reps);
+                    try
+                    {
+                        Directory.CreateDirectory(reps);
+                    }
+                    catch (Exception ex)
+                    {
+                        // An empty or invalid path leaves this window open for another try.
+                        System.Windows.Forms.MessageBox.Show(this, ex.Message, "HDC Connector GUI");
+                        return;
+                    }
                     parserForm = new ParserForm(reps, this,lg,lgLicence);
                     this.Hide();
                     RegistryKey RK = Registry.LocalMachine.CreateSubKey("Software\\dranodor\\hdc\\connector");
                     RK.SetValue("directory", reps);
+                    RK.Close();
                     parserForm.Show();
 
                 }
@@ -473,9 +485,9 @@ namespace HDCConnectorGUI
             RegistryKey RK;
             try
             {
-                RK = Registry.LocalMachine.CreateSubKey("Software\\dranodor\\hdc\\connector");
                 // A missing directory value makes ToString throw, and the box then stays empty.
-                xpTextBox1.Text = RK.GetValue("directory").ToString();
+                using (RK = Registry.LocalMachine.CreateSubKey("Software\\dranodor\\hdc\\connector"))
+                    xpTextBox1.Text = RK.GetValue("directory").ToString();
 
             }
             catch (Exception )

@@ -102,6 +102,7 @@ namespace HDCConnectorGUI
 			RegistryKey myKey=Registry.LocalMachine.CreateSubKey("Software\\dranodor\\hdc\\connector");
 			myKey.SetValue("tipOfTheDay",tipOfTheDay1.SHOWONSTARTUP.ToString());
 			myKey.SetValue("tipOfTheDayNumero",tipOfTheDay1.INDEX.ToString());
+			myKey.Close();
 			// Disposing here closes the form, which has no control box of its own.
 			this.Dispose();
 		}

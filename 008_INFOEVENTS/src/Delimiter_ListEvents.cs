@@ -194,9 +194,8 @@ namespace INFO_EVENTS {
                                                    if(retpos>-1){
                                                        Begin=tabT[1].Substring(0,retpos);
                                                        // Surrounding double quotes are removed only when
-                                                       // both ends have one, so "\"abc\"" becomes abc. An
-                                                       // empty Begin( ) makes Substring(0, 1) throw.
-                                                       if (Begin.Substring(0, 1) == "\"" && Begin.Substring((Begin.Length - 1), 1) == "\"") Begin = Begin.Substring(1, (Begin.Length - 2));				
+                                                       // both ends have one, so "\"abc\"" becomes abc.
+                                                       if (Begin != "" && Begin.Substring(0, 1) == "\"" && Begin.Substring((Begin.Length - 1), 1) == "\"") Begin = Begin.Substring(1, (Begin.Length - 2));				
                                                    }else {Begin="";}
                                            }
                                            else Begin = ""; 
@@ -232,9 +231,8 @@ namespace INFO_EVENTS {
                                                        int retpos=ToolString.position_parenthese_fermante(tabT[1]);
                                                           if(retpos>-1){
                                                                End=tabT[1].Substring(0,retpos);
-                                                               // Same quote removal as for Begin, with the same
-                                                               // exception on an empty End( ).
-                                                               if (End.Substring(0, 1) == "\"" && End.Substring((End.Length - 1), 1) == "\"") End = End.Substring(1, (End.Length - 2));				
+                                                               // Same quote removal as for Begin.
+                                                               if (End != "" && End.Substring(0, 1) == "\"" && End.Substring((End.Length - 1), 1) == "\"") End = End.Substring(1, (End.Length - 2));				
                                                            }else { End="";}
                                                    }
                                                    else End = "";

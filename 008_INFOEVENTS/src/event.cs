@@ -137,20 +137,20 @@ namespace INFO_EVENTS
                         // Plain rules append their text to every event already in the current
                         // group, and also keep it in found so events created later start with it.
                         tmp=evtmp;
-                        found+=find_one(d,source,info,Texte);
-                        // found holds all text gathered since the last reset, so each pass appends
-                        // the whole of found again, not only the newest piece.
+                        val=find_one(d,source,info,Texte);
+                        found+=val;
+                        // Only this rule's piece goes to the events; found keeps the whole text.
                         while(tmp!=null)
                         {
                             switch (source)
                             {
-                                case "%Message%" : tmp.Message+=found;
+                                case "%Message%" : tmp.Message+=val;
                                                     break;
-                                case "%Subject%" : tmp.Subject+=found;
+                                case "%Subject%" : tmp.Subject+=val;
                                                     break;
-                                case "%To%"      : tmp.EmailTo+=found;
+                                case "%To%"      : tmp.EmailTo+=val;
                                                     break;
-                                case "%From%"    : tmp.EmailFrom+=found;
+                                case "%From%"    : tmp.EmailFrom+=val;
                                                     break;
                             }
                             tmp=tmp.next;

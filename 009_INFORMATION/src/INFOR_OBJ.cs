@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Globalization;
+using System.Security;
 using INFO_EVENTS;
 using LANGUAGE_PARSER;
 using LANGUAGE_MODIFY;
@@ -109,7 +110,7 @@ namespace INFORMATION
 					{
 						if (s!="" && s.Substring(0,1)!="#")
 						{
-						string[] s2=ToolString.Stringsplit(s,"=");
+						string[] s2=s.Split(new char[] {'='}, 2);
 						switch(s2[0])
 						{
 							case "Table" : Table=s2[1];break;
@@ -372,21 +373,21 @@ namespace INFORMATION
 						if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 							result=result+"'" + begin.valor+ "'";
 						else
-							result=result+"'" + begin.valor.Substring(0,begin.taille-1)+ "'";
+							result=result+"'" + begin.valor.Substring(0,begin.taille)+ "'";
 						break;
 					}
 					case "file" : {
 						if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 							result=result+"'" + begin.valor+ "'";
 						else
-							result=result+"'" + begin.valor.Substring(0,begin.taille-1)+ "'";
+							result=result+"'" + begin.valor.Substring(0,begin.taille)+ "'";
 						break;
 					}
 					case "int" : {
 							if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 							result+=begin.valor;
 						else
-							result+=begin.valor.Substring(0,begin.taille-1);
+							result+=begin.valor.Substring(0,begin.taille);
 						}
 						break;
 					default : break;
@@ -414,23 +415,23 @@ namespace INFORMATION
 				{
 					case "string" : {
 						if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
-							result=result+"\"" + begin.valor+ "\"";
+							result=result+"\"" + SecurityElement.Escape(begin.valor)+ "\"";
 						else
-							result=result+"\"" + begin.valor.Substring(0,begin.taille-1)+ "\"";
+							result=result+"\"" + SecurityElement.Escape(begin.valor.Substring(0,begin.taille))+ "\"";
 						break;
 					}
 					case "file" : {
 						if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
-							result=result+"\"" + begin.valor+ "\"";
+							result=result+"\"" + SecurityElement.Escape(begin.valor)+ "\"";
 						else
-							result=result+"\"" + begin.valor.Substring(0,begin.taille-1)+ "\"";
+							result=result+"\"" + SecurityElement.Escape(begin.valor.Substring(0,begin.taille))+ "\"";
 						break;
 					}
 					case "int" : {
 							if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
-							result+=begin.valor;
+							result+=SecurityElement.Escape(begin.valor);
 						else
-							result+=begin.valor.Substring(0,begin.taille-1);
+							result+=SecurityElement.Escape(begin.valor.Substring(0,begin.taille));
 						}
 						break;
 					default : break;
@@ -496,6 +497,8 @@ namespace INFORMATION
 					sql+=",";
 				}
 			}
+			// An empty int left last must not leave its comma behind.
+			sql=sql.TrimEnd(',');
 			if (querytype == "UPDATE")
 				sql+=") = (";
 			if (querytype == "INSERT INTO")
@@ -510,14 +513,14 @@ namespace INFORMATION
 						if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 							sql+="'" + sql_escape(begin.valor)+ "'";
 						else
-							sql+="'" + sql_escape(begin.valor.Substring(0,begin.taille-1))+ "'";
+							sql+="'" + sql_escape(begin.valor.Substring(0,begin.taille))+ "'";
 						break;
 					}
 					case "file" : {
 						if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 							sql+="'" + sql_escape(begin.valor)+ "'";
 						else
-							sql+="'" + sql_escape(begin.valor.Substring(0,begin.taille-1))+ "'";
+							sql+="'" + sql_escape(begin.valor.Substring(0,begin.taille))+ "'";
 						break;
 					}
 					case "int" : {
@@ -525,7 +528,7 @@ namespace INFORMATION
 							if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 							sql+=sql_number(begin.valor);
 						else
-							sql+=sql_number(begin.valor.Substring(0,begin.taille-1));
+							sql+=sql_number(begin.valor.Substring(0,begin.taille));
 							
 						else
 						{
@@ -541,6 +544,7 @@ namespace INFORMATION
 				if (begin!=null)
 					sql+=",";
 			}
+			sql=sql.TrimEnd(',');
 			sql+=")";
 			
 			/// Continue to fill the query when UPDATE
@@ -555,9 +559,10 @@ namespace INFORMATION
 					{
 						
 						begin=Value;
+						// The "~" is taken off at the first field, so the symbol must outlive the loop.
+						string symbol="=";
 						while (begin!=null)
 						{
-							string symbol="=";
 							if (command_split[k].Substring(0,1)=="~")
 							{
 								command_split[k]=command_split[k].Substring(1);
@@ -571,14 +576,14 @@ namespace INFORMATION
 										if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 											sql=sql+begin.field+symbol+"'" + sql_escape(begin.valor)+ "'";
 										else
-											sql=sql+begin.field+symbol+"'" + sql_escape(begin.valor.Substring(0,begin.taille-1))+ "'";
+											sql=sql+begin.field+symbol+"'" + sql_escape(begin.valor.Substring(0,begin.taille))+ "'";
 										break;
 									}
 									case "file" : {
 										if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 											sql=sql+begin.field+symbol+"'" + sql_escape(begin.valor)+ "'";
 										else
-											sql=sql+begin.field+symbol+"'" + sql_escape(begin.valor.Substring(0,begin.taille-1))+ "'";
+											sql=sql+begin.field+symbol+"'" + sql_escape(begin.valor.Substring(0,begin.taille))+ "'";
 										break;
 									}
 									case "int" : {
@@ -586,7 +591,9 @@ namespace INFORMATION
 											if ((begin.taille==-1)|| (begin.valor.Length<=begin.taille))
 											sql=sql+begin.field+symbol+sql_number(begin.valor);
 										else
-											sql=sql+begin.field+symbol+sql_number(begin.valor.Substring(0,begin.taille-1));
+											sql=sql+begin.field+symbol+sql_number(begin.valor.Substring(0,begin.taille));
+										else
+											sql=sql+begin.field+(symbol=="="?" IS NULL":" IS NOT NULL");
 										}
 										break;
 									default : break;

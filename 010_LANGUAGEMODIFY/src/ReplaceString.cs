@@ -48,11 +48,11 @@ namespace LANGUAGE_MODIFY
 		string byString ;
 		    // Tabs, line breaks, quotes and spaces are shown as named tags so that invisible or
 		    // quote characters stay readable on the console.
-		    replaceString = this.replace.Replace("\t",    "<TAB>").Replace("\n",   "<NEWLINE>").Replace("\r",  "<CARRIAGE RETURN>");
+		    replaceString = this.replace.Replace("\t",    "<TAB>").Replace("\n",   "<NEWLINE>").Replace("\r",  "<CARRIAGE_RETURN>");
 		    replaceString = replaceString.Replace("'",  "<QUOTE>");
 		    replaceString = replaceString.Replace("\"", "<DOUBLEQUOTE>");
 		    replaceString = replaceString.Replace(" ",  "<SPACE>");
-		    byString  = this.by.Replace("\t",   "<TAB>").Replace("\n",  "<NEWLINE>").Replace("\r",  "<CARRIAGE RETURN>");
+		    byString  = this.by.Replace("\t",   "<TAB>").Replace("\n",  "<NEWLINE>").Replace("\r",  "<CARRIAGE_RETURN>");
 		    byString  = byString.Replace("'",   "<QUOTE>");
 		    byString  = byString.Replace("\"",  "<DOUBLEQUOTE>");
 		    byString  = byString.Replace(" ",   "<SPACE>");

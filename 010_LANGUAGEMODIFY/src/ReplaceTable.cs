@@ -226,18 +226,17 @@ namespace LANGUAGE_MODIFY
             ReplaceString.ShowAll(this.Field );
         }
         /// <summary>
-        /// Unlike ModifyString, this throws when the named field had no block in the file, because
-        /// the null head is dereferenced.
+        /// Like ModifyString, a field with no block in the file returns valeur unchanged.
         /// </summary>
         public string Modify(string type , string valeur)
         {
             string which_change_result ;
             switch (type) {
-               case "%Subject%"  : which_change_result= this.Subject.Modify(valeur); break;
-               case "%From%"  	: which_change_result = this.EmailFrom.Modify(valeur); break;
-               case "%To%" 	: which_change_result = this.EmailTo.Modify(valeur); break;
-               case "%Message%" 	: which_change_result = this.Message.Modify(valeur); break;
-               case "%Field%" 	: which_change_result = this.Field.Modify(valeur); break;
+               case "%Subject%"  : which_change_result= this.Subject?.Modify(valeur) ?? valeur; break;
+               case "%From%"  	: which_change_result = this.EmailFrom?.Modify(valeur) ?? valeur; break;
+               case "%To%" 	: which_change_result = this.EmailTo?.Modify(valeur) ?? valeur; break;
+               case "%Message%" 	: which_change_result = this.Message?.Modify(valeur) ?? valeur; break;
+               case "%Field%" 	: which_change_result = this.Field?.Modify(valeur) ?? valeur; break;
               default : which_change_result = valeur ; break;
             }
 	    return which_change_result ;

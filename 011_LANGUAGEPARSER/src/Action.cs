@@ -69,27 +69,27 @@ namespace LANGUAGE_PARSER
 				    			{
 				    				case "SQL-Action":
 				    					this.sql=true;
-					      					tab=ligne.Split ('=');
-					      					// The value is the text between the first and second
-					      					// '='. A line without '=' throws here, which ends
+					      					tab=ligne.Split (new char[] {'='}, 2);
+					      					// The value is the text after the first '='. A line
+					      					// without '=' throws here, which ends
 					      					// reading, but settings already read are kept.
 					      					this.sqlfile = tab [1];
 				    					break;
 
 				    				case "XML-Action":
 				    					this.xml = true;
-					      					tab=ligne.Split ('=');
+					      					tab=ligne.Split (new char[] {'='}, 2);
 					      					this.xmlfolder = tab [1];
 				    					break;
 
 				    				case "LOG-Action":
-					    					tab=ligne.Split ('=');
+					    					tab=ligne.Split (new char[] {'='}, 2);
 					      					this.log = tab [1];
 				    					break;
 
 				    				case "SYS-Action":
 				    					this.syslog=true;
-					      					tab=ligne.Split ('=');
+					      					tab=ligne.Split (new char[] {'='}, 2);
 					      					this.syslogfile = tab [1];
 				    					break;
 
@@ -101,7 +101,7 @@ namespace LANGUAGE_PARSER
 
 				    				case "EML-Action":
 				    					this.smtp = true;
-					      					tab=ligne.Split ('=');
+					      					tab=ligne.Split (new char[] {'='}, 2);
 					      					this.smtpfile = tab [1];
 				    					break;
 				    			}

@@ -76,7 +76,7 @@ namespace LANGUAGE_PARSER
 								if(pos>-1)
 								{
 									start=s[1].Substring(0,pos);
-									if((start.Substring(0,1)=="\"")&&(start.Substring(start.Length-1,1)=="\""))
+									if((start!="")&&(start.Substring(0,1)=="\"")&&(start.Substring(start.Length-1,1)=="\""))
 										start=start.Substring(1,start.Length-2);
 								}
 								else
@@ -114,7 +114,7 @@ namespace LANGUAGE_PARSER
 									if(pos>-1)
 									{
 										end=s[1].Substring(0,pos);
-										if((end.Substring(0,1)=="\"")&&(end.Substring(end.Length-1,1)=="\""))
+										if((end!="")&&(end.Substring(0,1)=="\"")&&(end.Substring(end.Length-1,1)=="\""))
 											end=end.Substring(1,end.Length-2);
 									}
 									else

@@ -197,7 +197,7 @@ namespace LANGUAGE_PARSER
 			{
 				position=ToolString.position_parenthese_fermante(stringcondition.Substring(11));
 				chaine=stringcondition.Substring(11,position);
-				s=chaine.Split(",".ToCharArray());
+				s=chaine.Split(",".ToCharArray(),2);
 				// %Message% compares against the raw message text; any other name is looked up in
 				// the argument info.
 				if(ToolString.whitecaractersdelete(s[0])=="%Message%")
@@ -212,7 +212,7 @@ namespace LANGUAGE_PARSER
 			{
 				position=ToolString.position_parenthese_fermante(stringcondition.Substring(9));
 				chaine=stringcondition.Substring(9,position);
-				s=chaine.Split(",".ToCharArray());
+				s=chaine.Split(",".ToCharArray(),2);
 				if(ToolString.whitecaractersdelete(s[0])=="%Message%")
 					chaine=Texte;
 				else
@@ -231,7 +231,7 @@ namespace LANGUAGE_PARSER
 			{
 				position=ToolString.position_parenthese_fermante(stringcondition.Substring(9));
 				chaine=stringcondition.Substring(9,position);
-				s=chaine.Split(",".ToCharArray());
+				s=chaine.Split(",".ToCharArray(),2);
 				if(ToolString.whitecaractersdelete(s[0])=="%Message%")
 					chaine=Texte;
 				else
@@ -298,7 +298,7 @@ namespace LANGUAGE_PARSER
 			{
 				position=ToolString.position_parenthese_fermante(stringcondition.Substring(11));
 				chaine=stringcondition.Substring(11,position);
-				s=chaine.Split(",".ToCharArray());
+				s=chaine.Split(",".ToCharArray(),2);
 				chaine=info.Valorisation(s[0]);
 				return chaine.StartsWith(s[1].Substring(1,s[1].Length-2));
 			}
@@ -306,7 +306,7 @@ namespace LANGUAGE_PARSER
 			{
 				position=ToolString.position_parenthese_fermante(stringcondition.Substring(9));
 				chaine=stringcondition.Substring(9,position);
-				s=chaine.Split(",".ToCharArray());
+				s=chaine.Split(",".ToCharArray(),2);
 				chaine=info.Valorisation(s[0]);
 				return chaine.EndsWith(s[1].Substring(1,s[1].Length-2));
 			}
@@ -322,7 +322,7 @@ namespace LANGUAGE_PARSER
 			{
 				position=ToolString.position_parenthese_fermante(stringcondition.Substring(9));
 				chaine=stringcondition.Substring(9,position);
-				s=chaine.Split(",".ToCharArray());
+				s=chaine.Split(",".ToCharArray(),2);
 				chaine=info.Valorisation(s[0]);
 				if(chaine.IndexOf((s[1].Substring(1,s[1].Length-2)))!=-1)
 					return true;
@@ -348,7 +348,7 @@ namespace LANGUAGE_PARSER
 						switch(s.Length)
 						{
 							case 2:
-								if(((string)(s[1].Substring(s[1].Length-2)))=="ms")
+								if(s[1].EndsWith("ms"))
 									timeout=Convert.ToInt32(s[1].Substring(0,s[1].Length-2));
 								else if(((string)(s[1].Substring(s[1].Length-1)))=="s")
 									timeout=Convert.ToInt32(s[1].Substring(0,s[1].Length-1))*1000;
@@ -361,13 +361,13 @@ namespace LANGUAGE_PARSER
 								if(((((string)s[1].Substring(s[1].Length-1))=="s")&&(((string)s[2].Substring(s[2].Length-1))!="s")) ||
 									(((string)s[1].Substring(s[1].Length-1))!="s")&&(((string)s[2].Substring(s[2].Length-1))=="s"))
 								{
-									if(((string)(s[1].Substring(s[1].Length-2)))=="ms")
+									if(s[1].EndsWith("ms"))
 										timeout=Convert.ToInt32(s[1].Substring(0,s[1].Length-2));
 									else if(((string)(s[1].Substring(s[1].Length-1)))=="s")
 										timeout=Convert.ToInt32(s[1].Substring(0,s[1].Length-1))*1000;
 									else
 										nb=Convert.ToInt32(s[1]);
-									if(((string)(s[2].Substring(s[2].Length-2)))=="ms")
+									if(s[2].EndsWith("ms"))
 										timeout=Convert.ToInt32(s[2].Substring(0,s[2].Length-2));
 									else if(((string)(s[2].Substring(s[2].Length-1)))=="s")
 										timeout=Convert.ToInt32(s[2].Substring(0,s[2].Length-1))*1000;

@@ -38,9 +38,8 @@ namespace PROT_SMTP
                         if(l.Length > 0 && l.Substring(0,1) == "#") l = f.ReadLine();
                         else
                         {
-                            // Split cuts at every '=', so only the text between the first and
-                            // second '=' is kept as the value.
-                            string[] s = l.Split('=');
+                            // The value is the text after the first '='.
+                            string[] s = l.Split(new char[] {'='}, 2);
                             switch(s[0])
                             {
                                 case "Server": server = s[1]; break;

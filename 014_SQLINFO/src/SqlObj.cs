@@ -63,7 +63,7 @@ namespace SQL_INFO
                             }
                             else
                             {
-                                Values = ligne.Split('=');
+                                Values = ligne.Split(new char[] {'='}, 2);
  
                     // Keys match exactly and are case-sensitive. If a key appears twice, the later
                     // line wins. Unknown keys only raise a message box and do not stop the

@@ -259,16 +259,15 @@ namespace TOOL_STRING
           {
             if ((fdoutvect[i] == "AAAA") && (fdinvect[j] == "AA"))
             {
-              // The year-conversion branches assign rather than append, so any parts built before
-              // them are discarded.
-              dateout = datevect[j];
+              // A two-digit year is taken in this century, as DisplayDate's "AA" gives it.
+              dateout += "20" + datevect[j];
               if (i < (fdoutvect.Length - 1)) dateout += "/";
               break;
             }
             else
               if ((fdoutvect[i] == "AA") && (fdinvect[j] == "AAAA"))
               {
-                dateout = datevect[j].Substring(2);
+                dateout += datevect[j].Substring(2);
                 if (i < (fdoutvect.Length - 1)) dateout += "/";
                 break;
               }
@@ -466,19 +465,15 @@ namespace TOOL_STRING
               // str is expected to start just after an opening bracket.
               if (memoparenthese == 0)
               {
-                result = i;
-                // This break only leaves the switch, so the loop keeps scanning and a later
-                // unmatched closing bracket overwrites result.
-                break;
+                return i;
               }
               else memoparenthese--;
             }
             break;
 
           case "\\":
-            // Substring(i, 2) needs a character after the backslash, so a backslash as the last
-            // character of str throws ArgumentOutOfRangeException.
-            sustr = str.Substring(i, 2);
+            // A backslash as the last character of str has no character after it.
+            sustr = str.Substring(i, Math.Min(2, str.Length - i));
             if ((startchaine) && ((sustr == "\\r") || (sustr == "\\t") || (sustr == "\\n") || (sustr == "\\\"")))
               i++;
             break;
@@ -516,7 +511,7 @@ namespace TOOL_STRING
             break;
 
           case "\\":
-            sustr = str.Substring(i, 2);
+            sustr = str.Substring(i, Math.Min(2, str.Length - i));
             if ((startchaine) && ((sustr == "\\r") || (sustr == "\\t") || (sustr == "\\n") || (sustr == "\\\"")))
               i++;
             break;
@@ -568,11 +563,11 @@ namespace TOOL_STRING
             break;
 
           case "\\":
-            sustr = str.Substring(i, 2);
-            // The escape is consumed without being appended to result, so inside quotes a
-            // backslash escape such as \n is removed from the output entirely.
+            sustr = str.Substring(i, Math.Min(2, str.Length - i));
+            // Inside quotes an escape such as \n is kept whole, so its quote does not end the literal.
             if ((startchaine) && ((sustr == "\\r") || (sustr == "\\t") || (sustr == "\\n") || (sustr == "\\\"")))
-              i++;
+            { result += sustr; i++; }
+            else result += memostr;
             break;
 
           case "\"":
@@ -619,13 +614,13 @@ namespace TOOL_STRING
             else startchaine = true;
             break;
           case "\\":
-            sustr = str.Substring(i, 2);
+            sustr = str.Substring(i, Math.Min(2, str.Length - i));
             if ((startchaine) && ((sustr == "\\r") || (sustr == "\\t") || (sustr == "\\n") || (sustr == "\\\"")))
               i++;
             break;
 
           case "%":
-            if (chaininterdite) chaininterdite = false; else chaininterdite = true;
+            if (!startchaine) if (chaininterdite) chaininterdite = false; else chaininterdite = true;
             break;
 
           case "(":

@@ -52,7 +52,7 @@ namespace PROT_SYSLOG
                         {
                             // Only the text after the first '=' is used as the value; a line
                             // without '=' throws on split[1] and ends the read in the catch below.
-                            split = line.Split("=".ToCharArray());
+                            split = line.Split("=".ToCharArray(), 2);
                             // Keys are case-sensitive and must match exactly; unknown keys are
                             // skipped.
                             switch (split[0])
@@ -196,7 +196,7 @@ namespace PROT_SYSLOG
             intvar = (int)Date.Second;
             sec = intvar.ToString();
 
-            // Hour, minute and second are padded to two digits; the day is not padded.
+            // Hour, minute and second are padded to two digits; the day below with a space.
             if (hou.Length == 1)
                 hou = "0" + hou;
             if (min.Length == 1)
@@ -246,8 +246,8 @@ namespace PROT_SYSLOG
                     break;
             }
 
-            // Yields month abbreviation, day, four-digit year, then hh:mm:ss in local time.
-            month = month + " " + Date.Day + " " + Date.Year + " " + hou + ":" + min + ":" + sec;
+            // Yields the syslog timestamp "Mmm dd hh:mm:ss" in local time.
+            month = month + " " + Date.Day.ToString().PadLeft(2) + " " + hou + ":" + min + ":" + sec;
 
             return month;
         }
