@@ -69,9 +69,7 @@ public class Parser
 	Filter flt = null;
 	Delimiter fileEvt = null;
 	InfObj InformObj = null;
-	Parser V_parser = new Parser();
 	string EventString = "";
-	Event events;
 	Delimiter_ListEvents list;
 	Event evt;
 	string MyString = "";
@@ -127,8 +125,7 @@ public class Parser
 			list = new Delimiter_ListEvents(F_fltr.evt,info,EventString);
 			if(info.Debug) list.Show();
 			
-			events = Event.Search(list,info,EventString);
-						evt = events;
+			evt = Event.Search(list,info,EventString);
 			if(info.Debug) Event.ShowAll(evt);
 			
 			for (Event E_evt = evt; E_evt!=null; E_evt=E_evt.next) 
@@ -183,8 +180,7 @@ public class Parser
 				 {
 				 MyString = "Do you want to Send the SQL Request ?";
 				 MyStringType = "SQL Action";
-				 SqlObj MySql = null;
-				 MySql = new SqlObj(F_flt.action.sqlfile);
+				 SqlObj MySql = new SqlObj(F_flt.action.sqlfile);
 				 
 				 DialogResult MyReturnValue = MessageBox.Show(MyString,MyStringType,boutton,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1);
 				
@@ -214,8 +210,7 @@ public class Parser
 				
 				if(F_flt.action!=null && F_flt.action.sql && F_flt.action.sqlfile!="" && File.Exists(F_flt.action.sqlfile))	 
 				{ 
-					SqlObj MySql = null;
-					MySql = new SqlObj(F_flt.action.sqlfile);
+					SqlObj MySql = new SqlObj(F_flt.action.sqlfile);
 					if(MySql.validity())
 					{
 						SqlObj.SQLSend(MySql.ConnexionString(),InformObj.QueryString());
@@ -239,7 +234,7 @@ public class Parser
 				     // The declaration says ISO-8859-1, so whatever join_file writes must use that
 				     // encoding.
 				     string MystrXML = "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><event>\n<date>" + ToolString.DisplayDate() + "</date>\n<time>" + ToolString.DisplayTime() + "</time>\n" + InformObj.ShowXmlString() + "</event>";
-				     string MyfilXML = ToolString.join_file(MystrXML,F_flt.action.xmlfolder,".xml");
+				     ToolString.join_file(MystrXML,F_flt.action.xmlfolder,".xml");
 				   }
 				   }
 				  }
@@ -249,7 +244,7 @@ public class Parser
 				   if(F_flt.action!=null && F_flt.action.xml && F_flt.action.xmlfolder!="" && Directory.Exists(F_flt.action.xmlfolder))	 
 				   {
 				   string MystrXML = "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><event>\n<date>" + ToolString.DisplayDate() + "</date>\n<time>" + ToolString.DisplayTime() + "</time>\n" + InformObj.ShowXmlString() + "</event>";
-				   string MyfilXML = ToolString.join_file(MystrXML,F_flt.action.xmlfolder,".xml");
+				   ToolString.join_file(MystrXML,F_flt.action.xmlfolder,".xml");
 				   }
 				  }
 				//--------------------------------------------------------------syslog
