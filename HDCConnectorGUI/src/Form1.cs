@@ -51,16 +51,16 @@ namespace HDCConnectorGUI
             // Here the Language value is parsed as a number (1 French, 2 English). loadLanguage
             // below reads the same value as a culture name and makes the final choice.
             RegistryKey RK;
-            int lg=1;
+            int iLangue=1;
             try
             {
                 RK = Registry.LocalMachine.OpenSubKey(@"Software\Dranodor\HDC\Connector" );
-                lg = 1;
+                iLangue = 1;
                 try
                 {
                     if (RK != null && RK.GetValue("Language") != null)
                     {
-                        lg = int.Parse(RK.GetValue("Language").ToString());
+                        iLangue = int.Parse(RK.GetValue("Language").ToString());
                         RK.Close();
                     }
                    
@@ -69,7 +69,7 @@ namespace HDCConnectorGUI
                 // This also closes the key when the Language value is missing or cannot be parsed.
                 if (RK != null)
                     RK.Close();
-                selectLanguage(lg); 
+                selectLanguage(iLangue); 
 
                 
             }
@@ -81,7 +81,7 @@ namespace HDCConnectorGUI
             // calls below use, and lang is still null until then.
             loadLanguage(); 
             bool tip = true;
-            int tip2 = 0;
+            int tipIndex = 0;
             // Registry key names are case-insensitive, so this lower-case path opens the same key
             // as the mixed-case one above. CreateSubKey creates the key if it is absent, so kt is
             // never null.
@@ -100,7 +100,7 @@ namespace HDCConnectorGUI
 
             try
             {
-                tip2 = int.Parse(kt.GetValue("tipOfTheDayNumero").ToString());
+                tipIndex = int.Parse(kt.GetValue("tipOfTheDayNumero").ToString());
             }
             catch (Exception)
             {
@@ -114,22 +114,22 @@ namespace HDCConnectorGUI
             if (tip)
             {
                 //start tip of the day 
-                string title;
-                string text;
-                string showTips;
-                string tips;
-                string imgTemp;
+                string closeText;
+                string previousText;
+                string nextText;
+                string header;
+                string showOnStartUpText;
 
 
-                title = lang.getString(62085);
-                text = lang.getString(62086);
-                showTips = lang.getString(62087);
-                tips = lang.getString(62088);
-                imgTemp = lang.getString(62089);
+                closeText = lang.getString(62085);
+                previousText = lang.getString(62086);
+                nextText = lang.getString(62087);
+                header = lang.getString(62088);
+                showOnStartUpText = lang.getString(62089);
 
 
-                // tip2 is the stored tip index, which is 0 after a reset.
-                TipOfTheDayForm tForm = new TipOfTheDayForm(title, showTips, text, tips, null, tip, lang.getTips(), imageList1, imgTemp, tip2);
+                // tipIndex is the stored tip index, which is 0 after a reset.
+                TipOfTheDayForm tForm = new TipOfTheDayForm(closeText, nextText, previousText, header, null, tip, lang.getTips(), imageList1, showOnStartUpText, tipIndex);
                 tForm.ShowDialog();
                 //end start tip                 
             }
