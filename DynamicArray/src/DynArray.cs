@@ -7,7 +7,7 @@ namespace DynamicArray
 		private object[] values;
 		private double pourcentage;
 		private int increment;
-		private int Length;
+		private int capacity;
 		/// <summary>
 		/// Index of the last stored item, -1 while empty, so the item count is always curIndex + 1.
 		/// </summary>
@@ -33,32 +33,32 @@ namespace DynamicArray
 
 		public DynArray()
 		{
-			Length = 10;
+			capacity = 10;
 			pourcentage = 0.75;
 			increment = 10;
-			values = new object[Length];
+			values = new object[capacity];
 			curIndex = -1;
 		}
 
 		public DynArray(int nbItems)
 		{
-			Length = nbItems;
+			capacity = nbItems;
 			pourcentage = 0.75;
 			increment = 10;
-			values = new object[Length];
+			values = new object[capacity];
 			curIndex = -1;
 		}
 		public DynArray(int nbItems, double pourcentage)
 		{
-			Length = nbItems;
+			capacity = nbItems;
 			this.pourcentage = pourcentage;
 			increment = 10;
-			values = new object[Length];
+			values = new object[capacity];
 			curIndex = -1;
 		}
 		public DynArray(int nbItems, double pourcentage, int increment)
 		{
-			Length = nbItems;
+			capacity = nbItems;
 			this.pourcentage = pourcentage;
 			this.increment = increment;
 
@@ -68,11 +68,11 @@ namespace DynamicArray
 
 		public DynArray(int nbItems, int increment)
 		{
-			Length = nbItems;
+			capacity = nbItems;
 			pourcentage = 0.75;
 			this.increment = increment;
 
-			values = new object[Length];
+			values = new object[capacity];
 			curIndex = -1;
 		}
 		/// <summary>
@@ -87,7 +87,7 @@ namespace DynamicArray
 			if(getPourcentage() >= pourcentage)//Pour savoir si on doit redimentionner
 			{
 				values = realloc(values);
-				Length = values.Length;//pour retenir le nouveau nb d'items
+				capacity = values.Length;//pour retenir le nouveau nb d'items
 
 			}
 			values[++curIndex] = o;//ajout
@@ -117,8 +117,8 @@ namespace DynamicArray
 		public double getPourcentage()
 		{
 			// An array with no slot is full.
-			if (Length == 0) return 1;
-			return (((double)curIndex) + 1) / ((double)Length);
+			if (capacity == 0) return 1;
+			return (((double)curIndex) + 1) / capacity;
 		}
 		/// <summary>
 		/// Pour retourner un objet à l'index voulu et le supprimé
@@ -142,7 +142,7 @@ namespace DynamicArray
 		public void RemoveObjectAt(int index)
 		{
 			// Builds a new array of the same size, so the slot freed at the end stays null.
-			object[] temp = new object[Length];//nouveau tableau avec une autre instance
+			object[] temp = new object[capacity];//nouveau tableau avec une autre instance
 			//Copie tout les bons objets dans le nouveau tableau
 
 			System.Array.Copy(values, 0, temp, 0, index);
@@ -164,7 +164,7 @@ namespace DynamicArray
 			if(getPourcentage() >= pourcentage)//Pour savoir si on doit redimentionner
 			{
 				values = realloc(values);
-				Length = values.Length;
+				capacity = values.Length;
 
 			}
 			object[] temp = new object[values.Length];
