@@ -219,10 +219,9 @@ namespace ARGUMENTS
         /// </summary>
         public bool validity(string file)
         {
-            bool virtualtrue = true, virtualfalse = false;
-            // var accumulates with AND, so one missing value makes it false for good. validity
-            // records whether any placeholder was seen at all.
-            bool var = true, validity = false;
+            // allGiven turns false for good at the first missing value. placeholderSeen records
+            // whether any placeholder was seen at all.
+            bool allGiven = true, placeholderSeen = false;
             System.IO.StreamReader LireFichier = null;
             String ligne = "";
             try
@@ -234,46 +233,34 @@ namespace ARGUMENTS
                     switch (ligne)
                     {
                         case "%From%":
-                            validity = true;
-                            if (EmailFrom == "") 
-                               var &= virtualfalse;
-                            else 
-                                var &=virtualtrue;
+                            placeholderSeen = true;
+                            if (EmailFrom == "")
+                                allGiven = false;
                             break;
                         case "%To%":
-                            validity = true;
+                            placeholderSeen = true;
                             if (EmailTo == "")
-                                var &= virtualfalse;
-                            else
-                                var &= virtualtrue;
+                                allGiven = false;
                             break;
                         case "%Subject%":
-                             validity = true;
+                             placeholderSeen = true;
                             if (Subject == "")
-                                var &= virtualfalse;
-                            else
-                                var &= virtualtrue;   
+                                allGiven = false;
                             break;
                         case "%Date%":
-                            validity = true;
+                            placeholderSeen = true;
                             if (Date == "")
-                                var &= virtualfalse;
-                            else
-                                var &= virtualtrue;
+                                allGiven = false;
                             break;
                         case "%Time%":
-                            validity = true;
+                            placeholderSeen = true;
                             if (Time == "")
-                                var &= virtualfalse;
-                            else
-                                var &= virtualtrue;
+                                allGiven = false;
                             break;
                         case "%Filename%":
-                            validity = true;
+                            placeholderSeen = true;
                             if (Filename == "")
-                                var &= virtualfalse;
-                            else
-                                var &= virtualtrue;
+                                allGiven = false;
                             break;
                     }
                     ligne = LireFichier.ReadLine();
@@ -285,7 +272,7 @@ namespace ARGUMENTS
                 message = "Problem occurs with file : " + file + "\n" + e.Message;
                 ToolString.EvLogPut((int)EventLogEntryType.Error, message, "PELTATIA Connector", "Application");
                 // A read error overrides any placeholders already seen.
-                validity = false;
+                placeholderSeen = false;
             }
             finally
             {
@@ -296,12 +283,12 @@ namespace ARGUMENTS
                 catch { }
 
             }
-            // Returning var only when a placeholder was seen keeps a template with no placeholders
-            // from passing.
-            if (validity)
-                return var;
+            // Returning allGiven only when a placeholder was seen keeps a template with no
+            // placeholders from passing.
+            if (placeholderSeen)
+                return allGiven;
             else
-                return validity;
+                return placeholderSeen;
         }
 
         /// <summary>
