@@ -76,14 +76,14 @@ namespace INFO_EVENTS {
             String[] tabT;
             int pos;
             string cut;
-            string Vial = "";
+            string eventField = "";
             string Begin = "";
             string Occurence = "";
             Boolean BeginIncl = false;
             string End = "";
-            string aOccurence = "";
+            string endOccurence = "";
             Boolean EndIncl = false;
-            string internext="";
+            string parsing="";
             Boolean parsedata=false;
             int parseevents=0;
 
@@ -105,14 +105,14 @@ namespace INFO_EVENTS {
                             {
                                 tabT = ToolString.Stringsplit(Text, "Events(");
                                 tabT = ToolString.Stringsplit(tabT[1], ")");
-                                Vial = tabT[0];
+                                eventField = tabT[0];
                                 Text = monTexte.ReadLine();
                             }
                             if (Text.StartsWith("Event(") == true)
                             {
                                 tabT = ToolString.Stringsplit(Text, "Event(");
                                 tabT = ToolString.Stringsplit(tabT[1], ")");
-                                Vial = tabT[0];
+                                eventField = tabT[0];
                                 Text = monTexte.ReadLine();
                             }
                             if (Text.StartsWith("{") == true)
@@ -145,17 +145,17 @@ namespace INFO_EVENTS {
                                         if(retval>-1){
                                             Buffer=Text.Substring((retval+6));
                                             retval=ToolString.position_parenthese_fermante(Buffer);
-                                            if(retval>-1) internext=Buffer.Substring(0,retval);
+                                            if(retval>-1) parsing=Buffer.Substring(0,retval);
 
                                             parsedata=false;
                                             // "%New%" marks a new record: parsedata is set and the
                                             // count is forced to 1, and the marker fields are
                                             // reset just below instead of being read.
-                                            if(internext=="%New%"){ parsedata=true; parseevents=1;}
+                                            if(parsing=="%New%"){ parsedata=true; parseevents=1;}
                                         }else{
                                             // The offset 11 is the length of "Parsevents(". With a
                                             // comma the second value is the count, e.g.
-                                            // "Parsevents(%Body%,3)" gives internext "%Body%" and
+                                            // "Parsevents(%Body%,3)" gives parsing "%Body%" and
                                             // parseevents 3; without a comma the count is 1.
                                             // int.Parse throws on a non-numeric count, and the
                                             // exception stops the whole file.
@@ -168,23 +168,23 @@ namespace INFO_EVENTS {
                                                     retval=Buffer.IndexOf(",");
                                                     if(retval>-1){
                                                         tabT=Buffer.Split(',');
-                                                        internext= tabT[0];
-                                                        if(internext=="%New%") parseevents=1;
+                                                        parsing= tabT[0];
+                                                        if(parsing=="%New%") parseevents=1;
                                                         else parseevents=int.Parse(tabT[1]);
                                                     }else{
-                                                        internext=Buffer;
+                                                        parsing=Buffer;
                                                         parseevents=1;
                                                     }
                                                 }
                                                 // "%String%" is the one kind that never counts as a
                                                 // parsed event, so its count is forced back to 0.
-                                                if(internext!="%String%")   parsedata=true;
+                                                if(parsing!="%String%")   parsedata=true;
                                                 else{ parsedata=false; parseevents=0;}
                                             }else continue;
                                         }
 						
-                                        if(internext=="%New%" ){
-                                            Begin=""; Occurence="1"; BeginIncl=false; End=""; aOccurence="1"; EndIncl=false;
+                                        if(parsing=="%New%" ){
+                                            Begin=""; Occurence="1"; BeginIncl=false; End=""; endOccurence="1"; EndIncl=false;
                                         }else{
                                         // les parenthese ne sont pas geréèes dans le texte de Begin et  end
                                            int imp= Text.IndexOf("Begin(");
@@ -202,11 +202,11 @@ namespace INFO_EVENTS {
                                            // A "%String%" rule uses only its Begin text; the
                                            // occurrence, end and inclusion fields keep their
                                            // defaults.
-                                           if(internext=="%String%") {// cas particulier 
+                                           if(parsing=="%String%") {// cas particulier 
                                                Occurence = "1";
                                                BeginIncl=false;
                                                End="";
-                                               aOccurence="1";
+                                               endOccurence="1";
                                                EndIncl=false;
                                            }
                                            else{ 
@@ -242,9 +242,9 @@ namespace INFO_EVENTS {
                                                    {
                                                        tabT = ToolString.Stringsplit(suitetext, "Occurence(");
                                                        tabT = ToolString.Stringsplit(tabT[1], ")");
-                                                       aOccurence = tabT[0];
+                                                       endOccurence = tabT[0];
                                                    }
-                                                   else aOccurence = "1";
+                                                   else endOccurence = "1";
 
                                                    imp = suitetext.IndexOf("Inclusion");
                                                    if (imp!=-1) EndIncl =true; else EndIncl = false;					
@@ -255,7 +255,7 @@ namespace INFO_EVENTS {
                                            // written exactly as "%To%" etc. then becomes the
                                            // message's own value, and "%Message%" becomes the
                                            // whole text passed in as Texte.
-                                           if (internext != "" && Vial != "")
+                                           if (parsing != "" && eventField != "")
                                            {
                                            switch (Begin)
                                            {
@@ -282,10 +282,10 @@ namespace INFO_EVENTS {
                                                
                                            }
 
-					    // The entry is built even when Vial names none of the four fields; such an
+					    // The entry is built even when eventField names none of the four fields; such an
 					    // entry is simply not attached anywhere.
-					    DelimiterEvents data = new DelimiterEvents(internext,Begin,Occurence,BeginIncl,End,aOccurence,EndIncl,Vial,parsedata,parseevents); 	
-					    switch(Vial)
+					    DelimiterEvents data = new DelimiterEvents(parsing,Begin,Occurence,BeginIncl,End,endOccurence,EndIncl,eventField,parsedata,parseevents); 	
+					    switch(eventField)
 						    {
 							    // Entries are appended per field in file order, so each field gets
 							    // its own chain, which parseEvents walks through next.
@@ -298,14 +298,14 @@ namespace INFO_EVENTS {
 					    // Everything is cleared after each line so no value leaks into the next
 					    // rule; clearing Text also keeps a used line from ending the block by
 					    // mistake.
-					    Begin = ""; Occurence = ""; BeginIncl =false; End = ""; aOccurence = ""; EndIncl=false; parsedata=false; internext=""; parseevents=0; Text =""; suitetext="";	
+					    Begin = ""; Occurence = ""; BeginIncl =false; End = ""; endOccurence = ""; EndIncl=false; parsedata=false; parsing=""; parseevents=0; Text =""; suitetext="";	
                                    }  // texte non vide du corps du texte %New%
                                         }
 					
                                 } while (! Text.StartsWith("}") );
-                                // Vial is cleared at the closing brace, so a block not preceded by
-                                // Event( or Events( has no field and its lines are never stored.
-                                Vial = "";
+                                // eventField is cleared at the closing brace, so a block not preceded
+                                // by Event( or Events( has no field and its lines are never stored.
+                                eventField = "";
                             }
                               // The line after the closing brace is skipped without being checked,
                               // so the next Event( header must not follow "}" directly.
