@@ -453,7 +453,7 @@ namespace INFO_EVENTS
         {
 
             Event save;
-            string date="",totmp="",from="",message="",subject="";
+            string date="",to="",from="",message="",subject="";
 
             // The date is converted only when the input and output formats differ.
             if (info.formatdatein!=info.formatdateout) date=ToolString.ConvertDate(info.Date, info.formatdatein,info.formatdateout);
@@ -466,11 +466,11 @@ namespace INFO_EVENTS
             // No field splits into events, so exactly one event is returned.
             if (devt.No_parseEvents())
             {
-                totmp=find(devt.EmailTo,"%To%",info,Texte);
+                to=find(devt.EmailTo,"%To%",info,Texte);
                 from = find(devt.EmailFrom,"%From%",info,Texte);
                 subject = find(devt.Subject,"%Subject%",info,Texte);
                 message = find(devt.Message,"%Message%",info,Texte);
-                save = new Event(  totmp,from,
+                save = new Event(  to,from,
                                 subject,info.Filename,
                                 date, info.Time,message);
                 return (save);
@@ -493,10 +493,10 @@ namespace INFO_EVENTS
                     }
                 if (devt.parseEvents(devt.EmailFrom))
                 {
-                        totmp = find(devt.EmailTo,"%To%",info,Texte);
+                        to = find(devt.EmailTo,"%To%",info,Texte);
                         subject = find(devt.Subject,"%Subject%",info,Texte);
                         message = find(devt.Message,"%Message%",info,Texte);
-                        save = new Event(  totmp, "",
+                        save = new Event(  to, "",
                                         subject,info.Filename,
                                         date, info.Time,message);
 
@@ -505,10 +505,10 @@ namespace INFO_EVENTS
                 }
                 if (devt.parseEvents(devt.Message))
                 {
-                        totmp = find(devt.EmailTo,"%To%",info,Texte);
+                        to = find(devt.EmailTo,"%To%",info,Texte);
                         from = find(devt.EmailFrom,"%From%",info,Texte);
                         subject = find(devt.Subject,"%Subject%",info,Texte);
-                        save = new Event(  totmp,from,
+                        save = new Event(  to,from,
                                         subject,info.Filename,
                                         date, info.Time,"");
 
@@ -517,10 +517,10 @@ namespace INFO_EVENTS
                 }
                 if (devt.parseEvents(devt.Subject))
                 {
-                        totmp = find(devt.EmailTo,"%To%",info,Texte);
+                        to = find(devt.EmailTo,"%To%",info,Texte);
                         from = find(devt.EmailFrom,"%From%",info,Texte);
                         message = find(devt.Message,"%Message%",info,Texte);
-                        save = new Event(  totmp,from,
+                        save = new Event(  to,from,
                                         "",info.Filename,
                                         date, info.Time,message);
 
