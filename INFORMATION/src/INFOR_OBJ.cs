@@ -19,15 +19,15 @@ namespace INFORMATION
 		public int taille;
 		public FieldString next;
 		
-		public FieldString(string beginstring, string tp, string endstring, string t)
+		public FieldString(string field, string type, string valor, string taille)
 		{
-			field=beginstring;
-			type=tp;
-			valor=endstring;
-			if (t=="")
-				taille=-1;
+			this.field=field;
+			this.type=type;
+			this.valor=valor;
+			if (taille=="")
+				this.taille=-1;
 			else
-				taille=int.Parse(t);
+				this.taille=int.Parse(taille);
 			this.next=null;
 		}
 		public void Add(FieldString d)
@@ -182,9 +182,9 @@ namespace INFORMATION
 		{
 			FieldString tmp=Value;
 			string str="";
-			bool is_c=false;
+			bool found=false;
 			
-			string tmp_string="";
+			string parsing="";
 			bool equal=false;
 			SetValue_Event(info);
 			while(d!=null)
@@ -192,11 +192,11 @@ namespace INFORMATION
 				if (d.parsing.Substring(0,1)=="=")
 				{
 					equal=true;
-					tmp_string=d.parsing.Substring(1);
+					parsing=d.parsing.Substring(1);
 				}
 				else
 				{
-					tmp_string=d.parsing;
+					parsing=d.parsing;
 					equal=false;
 				}
 				
@@ -253,7 +253,7 @@ namespace INFORMATION
 						tmp=Value;
 						;break;
 				}
-				switch(tmp_string)
+				switch(parsing)
 				{
 					case "%Message%":
 					{
@@ -291,21 +291,21 @@ namespace INFORMATION
 					default : 
 						while (tmp!=null)
 						{
-							if (tmp.field==tmp_string)
+							if (tmp.field==parsing)
 							{
 								str=ToolString.FormatComplexe(tmp.valor,d.start,d.startoccurence,d.startinclude,d.end,d.endoccurence,d.endinclude);
-								is_c=true;
+								found=true;
 								break;
 							}
 							tmp=tmp.next;
 						}
-						if (!is_c)
+						if (!found)
 						{
 							if (debug)
 								MessageBox.Show("The variable "+d.parsing+" is not authorized in file .ini");
 							str="";
 						}
-						is_c=false;
+						found=false;
 						;break;
 				}
 				tmp=Value;
@@ -332,7 +332,7 @@ namespace INFORMATION
 				d=d.next;
 				tmp=Value;
 				equal=false;
-				tmp_string="";
+				parsing="";
 			}
 		}
 		public void Copy_Files(string source, string destination)
