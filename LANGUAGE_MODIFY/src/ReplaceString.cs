@@ -9,10 +9,10 @@ namespace LANGUAGE_MODIFY
         public string by;
         public ReplaceString next;
 
-        public ReplaceString(string beginstring, string endstring)
+        public ReplaceString(string replace, string by)
         {
-            this.replace = ToolString.specialcaractere (beginstring);
-            this.by = ToolString.specialcaractere (endstring);
+            this.replace = ToolString.specialcaractere (replace);
+            this.by = ToolString.specialcaractere (by);
             this.next = null;
         }
 
