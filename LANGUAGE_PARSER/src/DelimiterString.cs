@@ -52,15 +52,15 @@ namespace LANGUAGE_PARSER
 		}
 		public static DelimiterString Concat(DelimiterString begin, DelimiterString d)
 		{
-			DelimiterString inSpectre=begin;
-			if(inSpectre==null)
+			DelimiterString tmp=begin;
+			if(tmp==null)
 				return d;
 			else if(d==null)
-				return inSpectre;
+				return tmp;
 			else
 			{
-				for(; inSpectre.next!=null; inSpectre=inSpectre.next);
-				inSpectre.Add(d); 
+				for(; tmp.next!=null; tmp=tmp.next);
+				tmp.Add(d); 
 				return begin;
 			}
 		}

@@ -123,16 +123,16 @@ namespace LANGUAGE_PARSER
 		/// </summary>
 		public static Filtering Concat(Filtering begin, Filtering d)
 		{
-			Filtering inSpectre=begin;
-			if(inSpectre==null)
+			Filtering tmp=begin;
+			if(tmp==null)
 				return d;
 			else if(d==null)
-				return inSpectre;
+				return tmp;
 			else
 			{
 				// Empty loop body: only advances to the last node.
-				for(; inSpectre.next!=null; inSpectre=inSpectre.next);
-				inSpectre.Add(d); 
+				for(; tmp.next!=null; tmp=tmp.next);
+				tmp.Add(d); 
 				return begin;
 			}
 		}
@@ -350,7 +350,7 @@ namespace LANGUAGE_PARSER
 							case 2:
 								if(s[1].EndsWith("ms"))
 									timeout=Convert.ToInt32(s[1].Substring(0,s[1].Length-2));
-								else if(((string)(s[1].Substring(s[1].Length-1)))=="s")
+								else if(s[1].Substring(s[1].Length-1)=="s")
 									timeout=Convert.ToInt32(s[1].Substring(0,s[1].Length-1))*1000;
 								else
 									nb=Convert.ToInt32(s[1]);
@@ -358,18 +358,18 @@ namespace LANGUAGE_PARSER
 							case 3:
 								// With three arguments exactly one must end in "s", so one count
 								// and one timeout; otherwise both defaults are restored.
-								if(((((string)s[1].Substring(s[1].Length-1))=="s")&&(((string)s[2].Substring(s[2].Length-1))!="s")) ||
-									(((string)s[1].Substring(s[1].Length-1))!="s")&&(((string)s[2].Substring(s[2].Length-1))=="s"))
+								if(((s[1].Substring(s[1].Length-1)=="s")&&(s[2].Substring(s[2].Length-1)!="s")) ||
+									(s[1].Substring(s[1].Length-1)!="s")&&(s[2].Substring(s[2].Length-1)=="s"))
 								{
 									if(s[1].EndsWith("ms"))
 										timeout=Convert.ToInt32(s[1].Substring(0,s[1].Length-2));
-									else if(((string)(s[1].Substring(s[1].Length-1)))=="s")
+									else if(s[1].Substring(s[1].Length-1)=="s")
 										timeout=Convert.ToInt32(s[1].Substring(0,s[1].Length-1))*1000;
 									else
 										nb=Convert.ToInt32(s[1]);
 									if(s[2].EndsWith("ms"))
 										timeout=Convert.ToInt32(s[2].Substring(0,s[2].Length-2));
-									else if(((string)(s[2].Substring(s[2].Length-1)))=="s")
+									else if(s[2].Substring(s[2].Length-1)=="s")
 										timeout=Convert.ToInt32(s[2].Substring(0,s[2].Length-1))*1000;
 									else
 										nb=Convert.ToInt32(s[2]);
@@ -515,33 +515,31 @@ namespace LANGUAGE_PARSER
 		}
 		public bool testping(string ip,int nb,int timeout)
 		{
-			IPAddress address1;
+			IPAddress address;
 			try
 			{
 				// Only the first resolved address is pinged; a name that does not resolve gives
 				// false.
-				address1= Dns.Resolve(ip).AddressList[0];
+				address= Dns.Resolve(ip).AddressList[0];
 			}
 			catch
 			{
 				return false;
 			}
 			// Returns true on the first reply, so up to nb attempts each wait up to timeout ms.
-			for(int i1=0;i1<nb;i1++)
-				if(PingTest(address1,timeout)==true)
+			for(int i=0;i<nb;i++)
+				if(PingTest(address,timeout)==true)
 					return true;
 			return false;
 		}
 		public bool testport(string ip,int port,string type)
 		{
-			port_test pt1;
-			bool connected1=false;
+			port_test pt;
 			try
 			{
-				pt1=new port_test(ip,port,type);
-				pt1.test();
-				connected1 = pt1.connected;
-				return connected1;
+				pt=new port_test(ip,port,type);
+				pt.test();
+				return pt.connected;
 			}
 			catch (Exception ex)
 			{
