@@ -148,10 +148,8 @@ namespace SQL_INFO
 
             try 
             {
-                string Conn = connexion ;
-                conn = new OdbcConnection(Conn);
-                string SQL = query  ;
-                cmd = new OdbcCommand(SQL);
+                conn = new OdbcConnection(connexion);
+                cmd = new OdbcCommand(query);
                 cmd.Connection = conn;
 
 
