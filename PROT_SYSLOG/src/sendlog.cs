@@ -91,7 +91,7 @@ namespace PROT_SYSLOG
                 catch (Exception e)
                 {
                     string logMessage = "Problem occurs with file : " + chemin + "\n" + e.Message;
-                    ToolString.EvLogPut((short)EventLogEntryType.Error, logMessage, "HDC Connector", "Application");
+                    ToolString.EvLogPut((int)EventLogEntryType.Error, logMessage, "HDC Connector", "Application");
                 }
                 finally
                 {
@@ -189,11 +189,11 @@ namespace PROT_SYSLOG
             string hou, min, sec;
 
             int intvar;
-            intvar = (int)Date.Hour;
+            intvar = Date.Hour;
             hou = intvar.ToString();
-            intvar = (int)Date.Minute;
+            intvar = Date.Minute;
             min = intvar.ToString();
-            intvar = (int)Date.Second;
+            intvar = Date.Second;
             sec = intvar.ToString();
 
             // Hour, minute and second are padded to two digits; the day below with a space.
@@ -204,7 +204,7 @@ namespace PROT_SYSLOG
             if (sec.Length == 1)
                 sec = "0" + sec;
 
-            intvar = (int)Date.Month;
+            intvar = Date.Month;
 
             switch (intvar)
             {
@@ -247,9 +247,7 @@ namespace PROT_SYSLOG
             }
 
             // Yields the syslog timestamp "Mmm dd hh:mm:ss" in local time.
-            month = month + " " + Date.Day.ToString().PadLeft(2) + " " + hou + ":" + min + ":" + sec;
-
-            return month;
+            return month + " " + Date.Day.ToString().PadLeft(2) + " " + hou + ":" + min + ":" + sec;
         }
 
         public string Chaine()
