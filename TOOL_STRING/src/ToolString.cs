@@ -45,7 +45,7 @@ namespace TOOL_STRING
     /// Returns the text between the first chaine1 and the next chaine2, e.g. "x[ab]y" with "[" and
     /// "]" gives "ab". If chaine1 is absent the result is "".
     /// </summary>
-    public static string Formatxxx(string Message, string chaine1, string chaine2)
+    public static string FormatSimple(string Message, string chaine1, string chaine2)
     {
       string[] chain;
       chain = Stringsplit(Message, chaine1);
@@ -286,30 +286,30 @@ namespace TOOL_STRING
     {
 
       DateTime now = DateTime.Now;
-      int i = now.Day;
-      int i1 = now.Month;
-      int i2 = now.Year;
+      int day = now.Day;
+      int month = now.Month;
+      int year = now.Year;
       String strDate = "";
 
       if (type != "")
       {
         string[] tabform = type.Split('/');
-        for (int i3 = 0; i3 < tabform.Length; i3++)
-          switch (tabform[i3])
+        for (int k = 0; k < tabform.Length; k++)
+          switch (tabform[k])
           {
             case "JJ":
-              if (i < 10) strDate += "0" + i; else strDate += i; if (i3 < tabform.Length - 1) strDate += "/";
+              if (day < 10) strDate += "0" + day; else strDate += day; if (k < tabform.Length - 1) strDate += "/";
               break;
             case "MM":
-              if (i1 < 10) strDate += "0" + i1; else strDate += i1; if (i3 < tabform.Length - 1) strDate += "/";
+              if (month < 10) strDate += "0" + month; else strDate += month; if (k < tabform.Length - 1) strDate += "/";
               break;
             case "AAAA":
-              strDate += i2; if (i3 < tabform.Length - 1) strDate += "/";
+              strDate += year; if (k < tabform.Length - 1) strDate += "/";
               break;
             case "AA":
               // Two-digit year from the last two characters of a four-digit year, e.g. 2024 gives
               // "24". Unknown tokens add nothing.
-              strDate += ("" + i2).Substring(2); if (i3 < tabform.Length - 1) strDate += "/";
+              strDate += ("" + year).Substring(2); if (k < tabform.Length - 1) strDate += "/";
               break;
 
           }
@@ -317,9 +317,9 @@ namespace TOOL_STRING
 
       else
       {
-        if (i < 10) strDate += "0" + i + "/"; else strDate += i + "/";
-        if (i1 < 10) strDate += "0" + i1 + "/"; else strDate += i1 + "/";
-        strDate += i2;
+        if (day < 10) strDate += "0" + day + "/"; else strDate += day + "/";
+        if (month < 10) strDate += "0" + month + "/"; else strDate += month + "/";
+        strDate += year;
       }
 
       return strDate;
@@ -439,9 +439,7 @@ namespace TOOL_STRING
     public static string specialcaractere(string str)
     {
       // The order matters: "\\n" is replaced before any sequence that could form it.
-      string laststr = str.Replace("\\n", "\n").Replace("\\t", "\t").Replace("\\r", "\r").Replace("\\\"", "\"").Replace("\\'", "'").Replace("\\v", "\v").Replace("\\f", "\f").Replace("\\0", "\0").Replace("\\b", "\b").Replace("\\a", "\a");
-
-      return laststr;
+      return str.Replace("\\n", "\n").Replace("\\t", "\t").Replace("\\r", "\r").Replace("\\\"", "\"").Replace("\\'", "'").Replace("\\v", "\v").Replace("\\f", "\f").Replace("\\0", "\0").Replace("\\b", "\b").Replace("\\a", "\a");
 
     }
 
