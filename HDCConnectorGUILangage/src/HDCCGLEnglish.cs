@@ -147,8 +147,7 @@ namespace HDCConnectorGUILangage
 		public string getString(int index)
 		{
 			// For example, 62052 gives entry 52, the message that Replace cannot be empty.
-			int a = index - OFFSET;
-			return langage[a];
+			return langage[index - OFFSET];
 		}
 
 		/// <summary>

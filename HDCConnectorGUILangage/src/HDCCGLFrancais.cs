@@ -149,8 +149,7 @@ namespace HDCConnectorGUILangage
 		{
 			// For example, 62083 minus 62000 gives entry 83, the question asking whether to
 			// overwrite the file.
-			int a = index - OFFSET;
-			return langage[a];
+			return langage[index - OFFSET];
 		}
 
 		/// <summary>
