@@ -111,9 +111,9 @@ namespace LANGUAGE_PARSER
 				    	}
 				}
 
-				catch (Exception Ex1)
+				catch (Exception Ex)
 				{
-					string Message = "Problem occurs with file : " + chemin + "\n" + Ex1.Message;
+					string Message = "Problem occurs with file : " + chemin + "\n" + Ex.Message;
 					ToolString.EvLogPut (1, Message, "HDC Connector", "Application");
 				}
 				finally

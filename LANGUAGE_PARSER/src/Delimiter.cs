@@ -15,10 +15,10 @@ namespace LANGUAGE_PARSER
 		public Delimiter(string chemin)
 		{
 			TextReader r=null;
-			string chaine="";string c="";
+			string chaine="";string suitetext="";
 			string champ="";
 			string[] s;
-			string chaines;
+			string Buffer;
 			int pos;
 			string start="";string occurence_s="";bool inclusion_s=false;
 			string end="";string occurence_e="";bool inclusion_e=false;
@@ -55,16 +55,16 @@ namespace LANGUAGE_PARSER
 							pos=ToolString.position_connecteur(chaine);
 							if(pos!=-1)
 							{
-								c=chaine.Substring(pos+1);
+								suitetext=chaine.Substring(pos+1);
 								chaine=chaine.Substring(0,pos);
 							}
 							pos=ToolString.find_position_string(chaine,"Parse(");
 							if(pos>-1)
 							{
-								chaines=chaine.Substring(pos+6);
-								pos=ToolString.position_parenthese_fermante(chaines);
+								Buffer=chaine.Substring(pos+6);
+								pos=ToolString.position_parenthese_fermante(Buffer);
 								if(pos>-1)
-									parse=chaines.Substring(0,pos);
+									parse=Buffer.Substring(0,pos);
 							}
 							else
 								continue;
@@ -106,10 +106,10 @@ namespace LANGUAGE_PARSER
 									inclusion_s=true;
 								else
 									inclusion_s=false;
-								pos=c.IndexOf("End(");
+								pos=suitetext.IndexOf("End(");
 								if(pos!=-1)
 								{
-									s=ToolString.Stringsplit(c,"End(");
+									s=ToolString.Stringsplit(suitetext,"End(");
 									pos=ToolString.position_parenthese_fermante(s[1]);
 									if(pos>-1)
 									{
@@ -122,16 +122,16 @@ namespace LANGUAGE_PARSER
 								}
 								else
 									end="";
-								pos=c.IndexOf("Occurence(");
+								pos=suitetext.IndexOf("Occurence(");
 								if(pos!=-1)
 								{
-									s=ToolString.Stringsplit(c,"Occurence(");
+									s=ToolString.Stringsplit(suitetext,"Occurence(");
 									s=ToolString.Stringsplit(s[1],")");
 									occurence_e=s[0];
 								}
 								else
 									occurence_e="1";
-								pos=c.IndexOf("Inclusion");
+								pos=suitetext.IndexOf("Inclusion");
 								if(pos!=-1)
 									inclusion_e=true;
 								else
@@ -143,7 +143,7 @@ namespace LANGUAGE_PARSER
 							{
 								valeur=DelimiterString.Concat(valeur,new DelimiterString(parse,start,occurence_s,inclusion_s,end,occurence_e,inclusion_e,champ));
 								start="";occurence_s="";inclusion_s=false;end="";occurence_e="";inclusion_e=false;
-								parse="";chaine="";c="";
+								parse="";chaine="";suitetext="";
 							}
 						}
 						// The field name applies only within its block, so a later block needs its
